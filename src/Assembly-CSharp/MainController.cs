@@ -79,6 +79,7 @@ public class MainController : NetworkedBehaviour
     private void AssignPlayers()
     {
         levelStarted = true;
+        switchingLevel = false;
         Debug.Log("AssignPlayers");
 
         players  = new PlayerMovement[2];
@@ -117,6 +118,7 @@ public class MainController : NetworkedBehaviour
 
     public void Disconnect()
     {
+        switchingLevel = false;
         InvokeServerRpc(UnassignPlayers);
 
         NetworkingManager nm = NetworkingManager.Singleton;
@@ -147,6 +149,7 @@ public class MainController : NetworkedBehaviour
         Debug.Log("GoToNextLevel " + currentLevelIndex);
         if (currentLevelIndex >= levelList.Length)
         {
+            currentLevelIndex--;
             Disconnect();
             return;
         }

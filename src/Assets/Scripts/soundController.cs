@@ -2,8 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using MLAPI;
 using UnityEngine;
-using UnityEngine.Serialization;
-using UnityEngine.UIElements;
 
 public class soundController : MonoBehaviour
 {

@@ -7,6 +7,7 @@ using System.Linq;
 using MLAPI;
 using UnityEngine;
 using UnityEngine.SceneManagement;
+using Object = UnityEngine.Object;
 
 public static class Boot
 {
@@ -44,7 +45,7 @@ public static class Boot
     {
         string[] words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
         int frames = words.Length > 1 && int.TryParse(words[1], out int n) ? n : 1;
-        MainMenuController menu = UnityEngine.Object.FindObjectOfType<MainMenuController>();
+        MainMenuController menu = Object.FindObjectOfType<MainMenuController>();
         switch (words.FirstOrDefault())
         {
             case "host":
@@ -61,7 +62,7 @@ public static class Boot
                 menu?.OnQuit();
                 break;
             case "leave":
-                UnityEngine.Object.FindObjectOfType<HudController>()?.OnLeave();
+                Object.FindObjectOfType<HudController>()?.OnLeave();
                 break;
             case "left":
             case "right":
@@ -113,7 +114,7 @@ public static class Boot
                 continue;
             peerRole = peer.role.Value;
             if (peerRole != -1)
-                peer.transform.position = UnityEngine.Object.FindObjectOfType<LevelController>().spawns[peerRole].position;
+                peer.transform.position = Object.FindObjectOfType<LevelController>().spawns[peerRole].position;
             peer.ready.Value = peerRole != -1;
         }
     }
@@ -124,23 +125,23 @@ public static class Boot
         var lines = new List<string>();
         var scenes = Enumerable.Range(0, SceneManager.sceneCount).Select(SceneManager.GetSceneAt).ToList();
         lines.Add("scenes: " + string.Join(", ", scenes.Select(s => s.name)));
-        foreach (MainMenuController menu in UnityEngine.Object.FindObjectsOfType<MainMenuController>())
+        foreach (MainMenuController menu in Object.FindObjectsOfType<MainMenuController>())
             lines.Add("menu: " + menu.yourIpText.text);
-        foreach (HudController hud in UnityEngine.Object.FindObjectsOfType<HudController>())
+        foreach (HudController hud in Object.FindObjectsOfType<HudController>())
             lines.Add($"hud: \"{hud.messageText.text}\", background alpha {hud.background.color.a:F2}");
-        foreach (PlayerMovement p in UnityEngine.Object.FindObjectsOfType<PlayerMovement>())
+        foreach (PlayerMovement p in Object.FindObjectsOfType<PlayerMovement>())
             lines.Add($"player{(p == peer ? " (other machine)" : "")} at {p.transform.position}: role {p.role.Value}, "
                 + $"{(p.isActive ? "active" : "inactive")}, direction {p.skinAnim.GetInteger("Direction")}");
-        foreach (CameraController c in UnityEngine.Object.FindObjectsOfType<CameraController>())
+        foreach (CameraController c in Object.FindObjectsOfType<CameraController>())
             lines.Add("camera at " + c.transform.position);
-        foreach (Door d in UnityEngine.Object.FindObjectsOfType<Door>())
+        foreach (Door d in Object.FindObjectsOfType<Door>())
             lines.Add("door " + (d.mOpenSprite.gameObject.activeSelf ? "open" : "closed"));
-        foreach (GroundSwitchButton b in UnityEngine.Object.FindObjectsOfType<GroundSwitchButton>())
+        foreach (GroundSwitchButton b in Object.FindObjectsOfType<GroundSwitchButton>())
             lines.Add(b.mSwitchOnSprite.gameObject.activeSelf ? "switch on, sprite " + b.mSwitchOnSprite.sprite?.name : "switch off, sprite " + b.mSwitchOffSprite.sprite?.name);
         foreach (RoomBlackFog f in scenes.SelectMany(s => s.GetRootGameObjects()).SelectMany(g => g.GetComponentsInChildren<RoomBlackFog>()))
             lines.Add($"{f.gameObject.name} fog: alpha {f.GetComponent<MeshRenderer>().material.color.a:F2}, "
                 + $"{(f.gameObject.activeSelf ? "shown" : "hidden")}, uncancellable {(f.mUncancellableBlackFog.gameObject.activeSelf ? "shown" : "hidden")}");
-        foreach (VIsionCone cone in UnityEngine.Object.FindObjectsOfType<VIsionCone>())
+        foreach (VIsionCone cone in Object.FindObjectsOfType<VIsionCone>())
             lines.Add("vision cone: " + string.Join(" ", cone.GetComponent<MeshFilter>().mesh?.vertices ?? new Vector3[0]));
         AudioSource music = GameObject.Find("SoundManager").GetComponent<AudioSource>();
         lines.Add($"music: {music.clip?.name}, {(music.isPlaying ? "playing" : "stopped")}, volume {music.volume:F2}");

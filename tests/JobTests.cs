@@ -8,6 +8,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
+using Object = UnityEngine.Object;
 
 // The stand-in world is static: one test at a time, each from a fresh Boot.
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -15,7 +16,7 @@ using Xunit;
 // One test a job of JOBS.md, through the example's Boot and its commands.
 public class JobTests
 {
-    public static void Play(params string[] commands)
+    internal static void Play(params string[] commands)
     {
         Boot.Start();
         foreach (string command in commands)
@@ -23,13 +24,13 @@ public class JobTests
     }
 
     // Hosting, the other machine joined, both players ready.
-    public static readonly string[] Match = { "host", "peer join", "wait" };
+    internal static readonly string[] Match = { "host", "peer join", "wait" };
 
-    public static T Find<T>() where T : UnityEngine.Object => UnityEngine.Object.FindObjectOfType<T>();
-    public static string Loaded() => string.Join(",", Enumerable.Range(0, SceneManager.sceneCount).Select(i => SceneManager.GetSceneAt(i).name));
-    public static PlayerMovement Player(int client) => NetworkingManager.Singleton.ConnectedClientsList[client].PlayerObject.GetComponent<PlayerMovement>();
-    public static AudioSource Music => GameObject.Find("SoundManager").GetComponent<AudioSource>();
-    public static string Hud => Find<HudController>().messageText.text;
+    internal static T Find<T>() where T : Object => Object.FindObjectOfType<T>();
+    internal static string Loaded() => string.Join(",", Enumerable.Range(0, SceneManager.sceneCount).Select(i => SceneManager.GetSceneAt(i).name));
+    internal static PlayerMovement Player(int client) => NetworkingManager.Singleton.ConnectedClientsList[client].PlayerObject.GetComponent<PlayerMovement>();
+    internal static AudioSource Music => GameObject.Find("SoundManager").GetComponent<AudioSource>();
+    internal static string Hud => Find<HudController>().messageText.text;
 
     [Fact]
     public void MainMenuAtStart()
@@ -218,7 +219,7 @@ public class JobTests
     {
         Play("host", "fire3", "right 5");
         PlayerMovement original = Player(0);
-        PlayerMovement copy = UnityEngine.Object.FindObjectsOfType<PlayerMovement>().Single(p => p != original);
+        PlayerMovement copy = Object.FindObjectsOfType<PlayerMovement>().Single(p => p != original);
         Assert.True(original.isActive && copy.isActive);
         Assert.Equal("(0.50, 0.00, 0.00) (0.00, 10.00, 0.00)", original.transform.position + " " + copy.transform.position);
         Boot.Do("jump");

@@ -14,15 +14,14 @@ namespace MLAPI.NetworkedVar
         public NetworkedVarPermission WritePermission;
     }
 
-    // Both ends are this process: a value written is the value read everywhere.
+    // Both ends are this process: a value written is the value read everywhere, whatever the write permission.
     [Serializable]
     public class NetworkedVar<T>
     {
         public T Value;
-        public NetworkedVarSettings Settings;
 
         public NetworkedVar(T value) => Value = value;
-        public NetworkedVar(NetworkedVarSettings settings, T value) : this(value) => Settings = settings;
+        public NetworkedVar(NetworkedVarSettings settings, T value) : this(value) { }
     }
 
     [Serializable]

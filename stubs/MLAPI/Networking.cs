@@ -109,6 +109,6 @@ namespace MLAPI.Transports.UNET
 {
     public class UnetTransport : MonoBehaviour
     {
-        public string ConnectAddress = "127.0.0.1";
+        public string ConnectAddress;
     }
 }

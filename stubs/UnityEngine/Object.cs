@@ -33,7 +33,7 @@ namespace UnityEngine
         {
             var map = new Dictionary<Object, Object>();
             GameObject copy = Copy(original, map);
-            foreach (var (from, to) in map.Where(p => p.Key is Component).ToList())
+            foreach (var (from, to) in map.Where(p => p.Key is Component))
                 foreach (FieldInfo f in from.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public))
                 {
                     object v = f.GetValue(from);

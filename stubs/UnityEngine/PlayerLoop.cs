@@ -122,14 +122,13 @@ namespace UnityEngine
             touching = now;
         }
 
+        // To the scripts of both objects, each given the other's collider.
         static void Message(string method, Collider2D a, Collider2D b)
         {
-            foreach (MonoBehaviour s in a.gameObject.components.OfType<MonoBehaviour>().ToList())
-                if (s.Live)
-                    s.Send(method, b);
-            foreach (MonoBehaviour s in b.gameObject.components.OfType<MonoBehaviour>().ToList())
-                if (s.Live)
-                    s.Send(method, a);
+            foreach ((Collider2D to, Collider2D other) in new[] { (a, b), (b, a) })
+                foreach (MonoBehaviour s in to.gameObject.components.OfType<MonoBehaviour>().ToList())
+                    if (s.Live)
+                        s.Send(method, other);
         }
     }
 

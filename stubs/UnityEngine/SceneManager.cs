@@ -94,7 +94,7 @@ namespace UnityEngine.SceneManagement
         // New objects belong to the scene being built, else to the first scene.
         internal static Scene Owner() => building ?? loaded[0];
 
-        internal static List<GameObject> Objects() => loaded.ToList().SelectMany(s => s.objects).ToList();
+        internal static List<GameObject> Objects() => loaded.SelectMany(s => s.objects).ToList();
 
         internal static void Clear()
         {

@@ -23,8 +23,8 @@ public class JobTests
             Boot.Do(command);
     }
 
-    // Hosting, the other machine joined, both players ready.
-    internal static readonly string[] Match = { "host", "peer join", "wait" };
+    // Hosting, the other machine joined, both players ready; then the commands.
+    internal static void PlayMatch(params string[] commands) => Play(new[] { "host", "peer join", "wait" }.Concat(commands).ToArray());
 
     internal static T Find<T>() where T : Object => Object.FindObjectOfType<T>();
     internal static string Loaded() => string.Join(",", Enumerable.Range(0, SceneManager.sceneCount).Select(i => SceneManager.GetSceneAt(i).name));
@@ -115,7 +115,7 @@ public class JobTests
     [Fact]
     public void MoveAndCamera()
     {
-        Play(Match.Append("right 10").ToArray());
+        PlayMatch("right 10");
         PlayerMovement p = Player(0);
         Assert.Equal(1f, p.transform.position.x, 3);
         Assert.Equal(2, p.skinAnim.GetInteger("Direction"));
@@ -137,7 +137,7 @@ public class JobTests
     [Fact]
     public void SwitchAndDoors()
     {
-        Play(Match.Concat(new[] { "right 30", "down 20" }).ToArray());
+        PlayMatch("right 30", "down 20");
         GroundSwitchButton button = Find<GroundSwitchButton>();
         Door door = Find<Door>();
         Assert.True(button.mSwitchOnSprite.gameObject.activeSelf && !button.mSwitchOffSprite.gameObject.activeSelf);
@@ -154,7 +154,7 @@ public class JobTests
     [Fact]
     public void RoomFog()
     {
-        Play(Match.Append("wait 49").ToArray());
+        PlayMatch("wait 49");
         Window window = Find<Window>();
         RoomBlackFog room1 = window.mRoom1BlackFog;
         Assert.Equal(0.5f, room1.GetComponent<MeshRenderer>().material.color.a, 1);
@@ -167,7 +167,7 @@ public class JobTests
     [Fact]
     public void WindowAndVisionCone()
     {
-        Play(Match.Concat(new[] { "left 20", "up 35" }).ToArray());
+        PlayMatch("left 20", "up 35");
         Window window = Find<Window>();
         Mesh cone = Find<VIsionCone>().GetComponent<MeshFilter>().mesh;
         Assert.Equal("(-2.00, 3.50, -3.00) (-1002.00, 1503.50, -3.00) (998.00, 1503.50, -3.00)", string.Join(" ", cone.vertices));
@@ -184,7 +184,7 @@ public class JobTests
     [Fact]
     public void VictoryAndNextLevel()
     {
-        Play(Match.Concat(new[] { "up 50", "peer 0 5.5" }).ToArray());
+        PlayMatch("up 50", "peer 0 5.5");
         Assert.Equal("Victory!", Hud);
         Assert.True(Music.isPlaying && Music.clip.name == "victory" && !Music.loop);
         Boot.Do("wait 50");
@@ -204,7 +204,7 @@ public class JobTests
     [Fact]
     public void Leave()
     {
-        Play(Match.Append("leave").ToArray());
+        PlayMatch("leave");
         Assert.Equal("Main,MainMenu", Loaded());
         Assert.False(NetworkingManager.Singleton.IsHost);
         Assert.Empty(NetworkingManager.Singleton.ConnectedClientsList);

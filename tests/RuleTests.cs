@@ -24,7 +24,7 @@ public class RuleTests
     {
         Play("host", "fire3", "right 30", "down 20");
         Assert.True(Find<GroundSwitchButton>().mSwitchOffSprite.gameObject.activeSelf);
-        Play(Match.Concat(new[] { "right 30", "down 20", "up 8", "down 8" }).ToArray());
+        PlayMatch("right 30", "down 20", "up 8", "down 8");
         Assert.True(Find<GroundSwitchButton>().mSwitchOnSprite.gameObject.activeSelf);
         Assert.True(Find<Door>().mOpenSprite.gameObject.activeSelf);
     }
@@ -36,7 +36,7 @@ public class RuleTests
         RoomBlackFog room1 = Find<Window>().mRoom1BlackFog;
         Assert.Equal(1f, room1.GetComponent<MeshRenderer>().material.color.a);
         Assert.True(room1.mUncancellableBlackFog.gameObject.activeSelf);
-        Play(Match.Concat(new[] { "peer -2 3.5", "wait 5" }).ToArray());
+        PlayMatch("peer -2 3.5", "wait 5");
         Assert.Null(Find<VIsionCone>());
         Assert.True(Find<Window>().mRoom2BlackFog.mUncancellableBlackFog.gameObject.activeSelf);
     }
@@ -44,7 +44,7 @@ public class RuleTests
     [Fact]
     public void Fire3AndJumpWithTheWrongCountChangeNothing()
     {
-        Play(Match.Append("fire3").ToArray());
+        PlayMatch("fire3");
         Assert.Equal(2, Object.FindObjectsOfType<PlayerMovement>().Length);
         Assert.Equal("(0.00, 10.00, 0.00)", Player(1).transform.position.ToString());
         Play("host", "jump");
@@ -56,7 +56,7 @@ public class RuleTests
     {
         foreach (string end in new[] { "peer 0 0.5", "leave" })
         {
-            Play(Match.Concat(new[] { "peer 0 0.5", "wait 160", end, "wait" }).ToArray());
+            PlayMatch("peer 0 0.5", "wait 160", end, "wait");
             Assert.Equal("Main,MainMenu", Loaded());
             Boot.Do("host");
             Boot.Do("peer join");

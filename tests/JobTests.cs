@@ -171,6 +171,8 @@ public class JobTests
         Window window = Find<Window>();
         Mesh cone = Find<VIsionCone>().GetComponent<MeshFilter>().mesh;
         Assert.Equal("(-2.00, 3.50, -3.00) (-1002.00, 1503.50, -3.00) (998.00, 1503.50, -3.00)", string.Join(" ", cone.vertices));
+        Boot.Do("wait");
+        Assert.Same(cone, Find<VIsionCone>().GetComponent<MeshFilter>().mesh);
         Assert.False(window.mRoom1BlackFog.mUncancellableBlackFog.gameObject.activeSelf || window.mRoom2BlackFog.mUncancellableBlackFog.gameObject.activeSelf);
         AudioSource sound = window.GetComponent<AudioSource>();
         Assert.True(sound.isPlaying && sound.clip.name == "windowSound");

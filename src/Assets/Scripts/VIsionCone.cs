@@ -8,6 +8,7 @@ public class VIsionCone : MonoBehaviour
       public float           mConeZValue = -3f;
 
       MeshFilter              mf;
+      Mesh                    cone;
 
       // Start is called before the first frame update
       void Start()
@@ -23,7 +24,8 @@ public class VIsionCone : MonoBehaviour
             if (eye == null || window == null)
                   return;
 
-            Mesh cone = new Mesh();
+            if (cone == null)
+                  cone = new Mesh();
 
             mf.mesh = cone;
 

@@ -34,10 +34,7 @@ public static class IPManager
 
 		foreach (NetworkInterface item in NetworkInterface.GetAllNetworkInterfaces())
 		{
-			NetworkInterfaceType _type1 = NetworkInterfaceType.Wireless80211;
-			NetworkInterfaceType _type2 = NetworkInterfaceType.Ethernet;
-
-			if ((item.NetworkInterfaceType == _type1 || item.NetworkInterfaceType == _type2) && item.OperationalStatus == OperationalStatus.Up)
+			if ((item.NetworkInterfaceType == NetworkInterfaceType.Wireless80211 || item.NetworkInterfaceType == NetworkInterfaceType.Ethernet) && item.OperationalStatus == OperationalStatus.Up)
 			{
 				foreach (UnicastIPAddressInformation ip in item.GetIPProperties().UnicastAddresses)
 				{

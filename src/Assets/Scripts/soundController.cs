@@ -47,8 +47,7 @@ public class soundController : MonoBehaviour
       {
             // fade the src in or out in the scene
             if (m_play && m_toggleChange){
-                  IEnumerator enumerator = FadeIn(m_src, fadeTimeMain, mainVolume);
-                  StartCoroutine(enumerator);
+                  StartCoroutine(FadeIn(m_src, fadeTimeMain, mainVolume));
 
                   m_toggleChange = false;
             }
@@ -144,7 +143,7 @@ public class soundController : MonoBehaviour
                   return;
             
             if(!src.isPlaying & moving){
-                  if(((PlayerMovement)caller).role.Value == 1){
+                  if(caller.role.Value == 1){
                         src.clip = movingPlayer2;
                   } else 
                   {

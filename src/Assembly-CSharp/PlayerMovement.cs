@@ -73,16 +73,16 @@ public class PlayerMovement : NetworkedBehaviour
 
         }
 
-        //each player has 2 characters, this flag determines if this instance if the one that is controlled by this player
-        bool controlled = false;
+        //each player has 2 characters, this flag determines if this instance is not the one that is controlled by this player
+        bool notControlled = false;
         LevelController lc = FindObjectOfType<LevelController>();
         if (lc != null)
         {
             int controlledPlayerId = lc.GetLocal2PControlledPlayer();
-            controlled = (controlledPlayerId != -1 && controlledPlayerId != local2PPlayerIndex);
+            notControlled = (controlledPlayerId != -1 && controlledPlayerId != local2PPlayerIndex);
         }
 
-        if (controlled)
+        if (notControlled)
         {
             FindObjectOfType<HudController>().ShowNothing();
             return;

@@ -13,8 +13,8 @@ using Object = UnityEngine.Object;
 // The stand-in world is static: one test at a time, each from a fresh Boot.
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-// One test a job of JOBS.md, through the example's Boot and its commands.
-public class JobTests
+// One test for each of the game's features, through the example's Boot and its commands.
+public class FeatureTests
 {
     internal static void Play(params string[] commands)
     {

@@ -3,9 +3,9 @@ using MLAPI;
 using MLAPI.Transports.UNET;
 using UnityEngine;
 using Xunit;
-using static JobTests;
+using static FeatureTests;
 
-// The rules, branches and error paths that the jobs rest on.
+// The rules, branches and error paths that those features rest on.
 public class RuleTests
 {
     [Fact]
